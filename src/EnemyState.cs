@@ -1,0 +1,4 @@
+public enum EnemyState
+{
+	Idle, Hit, Dead, Retreat, Cooldown, Attack
+}

@@ -1,0 +1,4 @@
+public enum Facing
+{
+	Left, Right
+}

@@ -1,0 +1,4 @@
+public enum ProjectileType
+{
+	SlimeBallGreen, SlimeBallOrange, SlimeBallBlue, SlimeBallPurple, Rainbow, Bullet
+}

@@ -1,0 +1,4 @@
+public enum ShotDirection
+{
+	Left, Up, Right, Down
+}

@@ -1,0 +1,4 @@
+public enum WeaponStats
+{
+	Range, ShotSpeed, Spread, FireRate, Damage
+}
