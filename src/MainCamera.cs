@@ -48,11 +48,11 @@ public class MainCamera : MonoBehaviour {
 				_shakeTimer = 0;
 			}
 			else {
-				// Progress runs 0 to 1 over shakeTime, steadily pulling the offset toward the rest
-				// point.
+				// Progress runs 0 to 1 over shakeTime, steadily pulling the offset toward zero, its
+				// rest.
 				float currentShakeFactor = _shakeTimer / shakeTime;
 				float tempFactor = shakeFactor * (1f - currentShakeFactor);
-				_shakeDelta = Vector3.Lerp(_shakeDelta, _defaultShakePos, currentShakeFactor);
+				_shakeDelta = Vector3.Lerp(_shakeDelta, Vector3.zero, currentShakeFactor);
 				transform.position += _shakeDelta;
 			}
 		}

@@ -237,7 +237,7 @@ public class Player : MonoBehaviour {
 				momentum.y -= gravity * Time.deltaTime;
 			}
 			else if (transform.localPosition.y < _startY) {
-				transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(transform.localPosition.x, _defaultY, transform.localPosition.z), .1f);
+				transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(transform.localPosition.x, _startY, transform.localPosition.z), .1f);
 				momentum.y = 0;
 			}
 			transform.position += new Vector3(0, momentum.y, 0);

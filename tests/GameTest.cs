@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a clean engine with the example's scenes registered, and plays them through
+/// the host: keys, touches and frames.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string data = Path.Combine(Path.GetTempPath(), "corgi-tests", Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		UnityHost.Reset(data);
+		UnityHost.log = TextWriter.Null;
+		Scenes.RegisterAll();
+		AchievementService.instance.isLoggedIn = false;
+		Player.feetTraveled = 0;
+	}
+
+	public void Dispose()
+	{
+		UnityHost.Reset(data);
+		Directory.Delete(data, true);
+	}
+
+	protected static void Frames(int count) { UnityHost.Step(count); }
+
+	protected static void Press(KeyCode key)
+	{
+		UnityHost.SetKey(key, true);
+		Frames(1);
+		UnityHost.SetKey(key, false);
+		Frames(1);
+	}
+
+	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	/// <summary>Loads a scene and lets every Start run.</summary>
+	protected static void Load(string scene)
+	{
+		UnityHost.Load(scene);
+		Frames(1);
+	}
+}
