@@ -328,34 +328,17 @@ public static class Scenes
 		Add<ChestSpawn>("ChestSpawn", room.transform, -side * 4.5f, 15, -6).prefab = chest;
 
 		HealthPickup heart = HealthPickup(prefabs);
-		Bat bat = Enemy<Bat>(prefabs, "Bat", 1);
-		bat.gameObject.AddComponent<Rigidbody>();
-		bat.healthPrefab = heart.rigidbody;
-		bat.particleDeath = Add<DeathParticle>("BatCloud", prefabs).gameObject;
-		bat.particleDeath.AddComponent<KillTimer>().time = 2;
-		Wisp wisp = Enemy<Wisp>(prefabs, "Wisp", 1);
-		Add<Light>("Light", wisp.transform);
-		Shooter(wisp.transform, ProjectileType.SlimeBallBlue);
-		SlimerPink pink = Enemy<SlimerPink>(prefabs, "SlimerPink", 1);
-		pink.projectileStats = new ProjectileStats { team = Team.Enemy, type = ProjectileType.Rainbow };
-		pink.healthPrefab = heart.gameObject;
+		Bat bat = Bat(prefabs, heart);
+		Wisp wisp = Wisp(prefabs);
+		SlimerPink pink = Pink(prefabs, heart);
 		float[] flyers = { 24, 8, -8, -26 };
 		for (int i = 0; i < flyers.Length; i++) {
 			FlyerSpawn spawn = Add<FlyerSpawn>("FlyerSpawn", room.transform, (i % 2 == 0 ? -2 : 2), flyers[i], -6);
 			spawn.batPrefab = bat; spawn.wispPrefab = wisp; spawn.pinkSlimePrefab = pink;
 		}
 
-		Slime slime = Enemy<Slime>(prefabs, "Slime", 1.5f);
-		Shooter(slime.transform, ProjectileType.SlimeBallGreen);
-		Add<ParticleSystem>("HurtSmoke", slime.transform);
-		slime.healthSpawn = Make("HealthSpawn", slime.transform).transform;
-		slime.healthPrefab = heart.rigidbody;
-		Goblin goblin = Add<Goblin>("Goblin", prefabs);
-		goblin.gameObject.AddComponent<Enemy>();
-		Box(goblin.gameObject, 1, 1.5f, true);
-		Add<Animator>("Sprite", goblin.transform);
-		goblin.bone = heart.transform;
-		goblin.emptyBone = heart.transform;
+		Slime slime = Slime(prefabs, heart);
+		Goblin goblin = Goblin(prefabs, heart);
 		EnemySpawner spawner = Add<EnemySpawner>("EnemySpawner", room.transform, side * 4, -12, -6);
 		spawner.difficulty0Prefabs.Add(slime);
 		spawner.difficulty1Prefabs.Add(goblin.GetComponent<Enemy>());
@@ -363,6 +346,55 @@ public static class Scenes
 		Hazard hazard = Add<Hazard>("Spikes", room.transform, 0, -29, -6);
 		Box(hazard.gameObject, 11, 0.5f, true, 20);
 		Add<SpriteRenderer>("Spike", hazard.transform);
+	}
+
+	public static Bat Bat(Transform prefabs, HealthPickup heart)
+	{
+		Bat bat = Enemy<Bat>(prefabs, "Bat", 1);
+		bat.gameObject.AddComponent<Rigidbody>();
+		bat.healthPrefab = heart.rigidbody;
+		bat.particleDeath = Add<DeathParticle>("BatCloud", prefabs).gameObject;
+		bat.particleDeath.AddComponent<KillTimer>().time = 2;
+		return bat;
+	}
+
+	public static Wisp Wisp(Transform prefabs)
+	{
+		Wisp wisp = Enemy<Wisp>(prefabs, "Wisp", 1);
+		Add<Light>("Light", wisp.transform);
+		Shooter(wisp.transform, ProjectileType.SlimeBallBlue);
+		return wisp;
+	}
+
+	public static SlimerPink Pink(Transform prefabs, HealthPickup heart)
+	{
+		SlimerPink pink = Enemy<SlimerPink>(prefabs, "SlimerPink", 1);
+		pink.projectileStats = new ProjectileStats { team = Team.Enemy, type = ProjectileType.Rainbow };
+		pink.healthPrefab = heart.gameObject;
+		return pink;
+	}
+
+	public static Slime Slime(Transform prefabs, HealthPickup heart)
+	{
+		Slime slime = Enemy<Slime>(prefabs, "Slime", 1.5f);
+		Shooter(slime.transform, ProjectileType.SlimeBallGreen);
+		Add<ParticleSystem>("HurtSmoke", slime.transform);
+		slime.healthSpawn = Make("HealthSpawn", slime.transform).transform;
+		slime.healthPrefab = heart.rigidbody;
+		return slime;
+	}
+
+	/// <summary>A Goblin with a plain Enemy beside it, so that it fits EnemySpawner's lists; it takes hits
+	/// through its own trigger.</summary>
+	public static Goblin Goblin(Transform prefabs, HealthPickup heart)
+	{
+		Goblin goblin = Add<Goblin>("Goblin", prefabs);
+		goblin.gameObject.AddComponent<Enemy>();
+		Box(goblin.gameObject, 1, 1.5f, true);
+		Add<Animator>("Sprite", goblin.transform);
+		goblin.bone = heart.transform;
+		goblin.emptyBone = heart.transform;
+		return goblin;
 	}
 
 	static T Enemy<T>(Transform prefabs, string name, float size) where T : Enemy
@@ -383,7 +415,7 @@ public static class Scenes
 		shooter.shootSound = new AudioClip();
 	}
 
-	static HealthPickup HealthPickup(Transform prefabs)
+	public static HealthPickup HealthPickup(Transform prefabs)
 	{
 		HealthPickup heart = Add<HealthPickup>("Heart", prefabs);
 		heart.gameObject.AddComponent<Rigidbody>();
@@ -392,7 +424,7 @@ public static class Scenes
 		return heart;
 	}
 
-	static Chest Chest(Transform prefabs)
+	public static Chest Chest(Transform prefabs)
 	{
 		Chest chest = Add<Chest>("Chest", prefabs);
 		chest.gameObject.AddComponent<AudioSource>();

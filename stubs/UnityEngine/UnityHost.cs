@@ -94,10 +94,6 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			Broadcast("OnGUI");
 			RunCoroutines(true);
-			foreach (var due in destroyQueue.Where(d => d.Value <= Time.time).ToList()) {
-				destroyQueue.Remove(due);
-				DestroyNow(due.Key);
-			}
 			LoadScenes();
 			Input.keysDown.Clear();
 			Input.buttonsDown.Clear();
@@ -207,7 +203,17 @@ namespace UnityEngine
 			o.destroyed = true;
 		}
 
+		/// <summary>Scene loads, then the destroys that are due, those asked for while loading included.</summary>
 		internal static void LoadScenes()
+		{
+			LoadLevels();
+			foreach (var due in destroyQueue.Where(d => d.Value <= Time.time).ToList()) {
+				destroyQueue.Remove(due);
+				DestroyNow(due.Key);
+			}
+		}
+
+		static void LoadLevels()
 		{
 			if (levelToLoad >= 0) {
 				int index = levelToLoad;
@@ -239,7 +245,7 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray()) {
 				if (!c.destroyed && !c.awoken && c.go.activeInHierarchy) { Awake(c); }
 			}
-			LoadScenes();
+			LoadLevels();
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
