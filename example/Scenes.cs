@@ -197,6 +197,8 @@ public static class Scenes
 		Weapon weapon = Add<Weapon>("Weapon", g.transform);
 		weapon.bulletLandmark = Make("BulletLandmark", weapon.transform, 0.6f).transform;
 		weapon.muzzleFlash = Add<Light>("MuzzleFlash", weapon.transform, 0.7f);
+		weapon.knockbackX = 0.05f;
+		weapon.knockbackY = 0.05f;
 		weapon.particlePrefab = Add<Destroy>("ShotParticles", prefabs).transform;
 		return player;
 	}

@@ -80,7 +80,7 @@ public class PlayTests : GameTest
 		Frames(1);
 		Press(KeyCode.UpArrow);
 		Frames(3);
-		Assert.True(player.transform.localPosition.y < 0.9f);
+		Assert.True(player.transform.localPosition.y < 0.99f);
 		Frames(100);
 		Assert.Equal(1, player.transform.localPosition.y, 2);
 	}
@@ -192,5 +192,61 @@ public class PlayTests : GameTest
 		Assert.Equal(3, rooms.spawnedRooms.Count);
 		Assert.Equal(3, Object.FindObjectsOfType<Room>().Length);
 		Assert.Equal(1, DifficultyManager.instance.difficulty);
+	}
+
+	[Fact]
+	public void ChestsOpenForTheDogOrABulletAndTheBoostRaisesANamedStatUpToTheAchievement()
+	{
+		Load("Gameplay");
+		Weapon weapon = Player.instance.weapon;
+		Chest prefab = Scenes.Chest(Scenes.PrefabHolder());
+		Chest touched = Spawn(prefab, 0, -0.75f);
+		Chest shot = Spawn(prefab, 3, 0);
+		Press(KeyCode.RightArrow);
+		Frames(10);
+		Assert.True(touched.opened && shot.opened && touched.GetComponent<Animator>().GetBool("Open"));
+		Frames(30);
+		Assert.Equal(6, weapon.damageLevel + weapon.shotDelayLevel + weapon.rangeLevel + weapon.shotSpeedLevel + weapon.spreadLevel);
+		Assert.Matches("~ [A-Z]+ BOOST ~", Find<PickupText>().text.text);
+		Assert.Same(prefab.pickup, touched.GetComponent<AudioSource>().lastPlayed);
+		Assert.Equal(5, GUI.draws.Count);
+		Assert.Equal(50, GUI.draws.Sum(d => d.Key.height));
+
+		GooglePlayGames.PlayGamesPlatform.Activate().Authenticate(success => AchievementService.instance.isLoggedIn = success);
+		weapon.damageLevel = weapon.shotDelayLevel = weapon.rangeLevel = weapon.shotSpeedLevel = 5;
+		weapon.spreadLevel = 4;
+		weapon.IncreaseStat(WeaponStats.Spread);
+		Assert.Equal(100, GooglePlayGames.PlayGamesPlatform.Instance.progress["YOUR_ACHIEVEMENT_ID"]);
+	}
+
+	[Fact]
+	public void HeartsHealAndRaiseMaxHealthTheBarShowsBonesAndDeathFraysTheRopeAndLoadsDeath()
+	{
+		Load("Gameplay");
+		Player player = Player.instance;
+		UIHealthBar bar = Find<UIHealthBar>();
+		player.Hurt(1.5f);
+		Frames(1);
+		Assert.Equal(new[] { bar.full, bar.half, bar.empty }, bar.bones.Take(3).Select(b => b.texture));
+		Assert.False(bar.bones[3].enabled);
+		HealthPickup heart = Scenes.HealthPickup(Scenes.PrefabHolder());
+		Spawn(heart, 0, 0);
+		Frames(2);
+		Assert.Equal(2.5f, player.health);
+		heart.maxHealth = true;
+		Spawn(heart, 0, 0);
+		Frames(2);
+		Assert.Equal(4, player.maxHealth);
+		Assert.Equal(3.5f, player.health);
+		Assert.True(bar.bones[3].enabled);
+
+		Frames(50);
+		player.Hurt(4);
+		Frames(1);
+		Assert.True(player.isDead);
+		Assert.Equal(11, Find<RopeRenderer>().GetComponent<LineRenderer>().positions.Length);
+		Assert.True(GameObject.FindGameObjectWithTag("Fray").renderer.enabled);
+		Frames(200);
+		Assert.Equal("Death", Application.loadedLevelName);
 	}
 }
