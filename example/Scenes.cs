@@ -363,6 +363,7 @@ public static class Scenes
 	public static Wisp Wisp(Transform prefabs)
 	{
 		Wisp wisp = Enemy<Wisp>(prefabs, "Wisp", 1);
+		wisp.health = 3;
 		Add<Light>("Light", wisp.transform);
 		Shooter(wisp.transform, ProjectileType.SlimeBallBlue);
 		return wisp;
@@ -371,6 +372,7 @@ public static class Scenes
 	public static SlimerPink Pink(Transform prefabs, HealthPickup heart)
 	{
 		SlimerPink pink = Enemy<SlimerPink>(prefabs, "SlimerPink", 1);
+		pink.health = 2;
 		pink.projectileStats = new ProjectileStats { team = Team.Enemy, type = ProjectileType.Rainbow };
 		pink.healthPrefab = heart.gameObject;
 		return pink;
