@@ -345,8 +345,8 @@ public static class Scenes
 		spawner.difficulty0Prefabs.Add(slime);
 		spawner.difficulty1Prefabs.Add(goblin.GetComponent<Enemy>());
 
-		Hazard hazard = Add<Hazard>("Spikes", room.transform, 0, -29, -6);
-		Box(hazard.gameObject, 11, 0.5f, true, 20);
+		Hazard hazard = Add<Hazard>("Spikes", room.transform, side * 3.5f, -29, -6);
+		Box(hazard.gameObject, 4, 0.5f, true, 20);
 		Add<SpriteRenderer>("Spike", hazard.transform);
 	}
 
