@@ -63,6 +63,11 @@ public class PlayTests : GameTest
 		Assert.Equal(11, line.positions.Length);
 		Assert.Equal(player.transform.position, line.positions[10]);
 
+		UnityHost.SetKey(KeyCode.S, false);
+		UnityHost.SetKey(KeyCode.W, true);
+		Frames(11);
+		Assert.Equal(-19.2f, player.transform.parent.position.y, 3);
+		UnityHost.SetKey(KeyCode.W, false);
 		UnityHost.SetKey(KeyCode.D, true);
 		Frames(10);
 		Assert.True(player.transform.position.x > 0.2f);
@@ -123,6 +128,16 @@ public class PlayTests : GameTest
 		Frames(1);
 		Assert.Equal(fan, Flying(ProjectileType.Bullet));
 		Assert.Equal(20, ProjectileManager.instance.projectiles[ProjectileType.Bullet].Count);
+
+		GameObject wall = Scenes.Make("Wall", null, -4);
+		wall.tag = "Terrain";
+		Scenes.Box(wall, 1, 10, false);
+		Frames(30);
+		Press(KeyCode.LeftArrow);
+		Frames(10);
+		List<Projectile> stopped = Flying(ProjectileType.Bullet);
+		Assert.Equal(3, stopped.Count);
+		Assert.All(stopped, p => Assert.True(!p.projectileRenderer.enabled && p.transform.position.x > -4));
 	}
 
 	[Fact]

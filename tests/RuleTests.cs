@@ -79,7 +79,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void TheFanSpreadsWithSpreadLevelAndStatsStopAtTheCap()
+	public void TheFanSpreadsWithSpreadLevelStatsStopAtTheCapAndThePoolGrowsWhenAllAreBusy()
 	{
 		Load("Gameplay");
 		Weapon weapon = Player.instance.weapon;
@@ -91,6 +91,10 @@ public class RuleTests : GameTest
 		Frames(30);
 		weapon.ProjectileFire(ShotDirection.Up);
 		Assert.Equal(7, Flying().Count);
+		weapon.ProjectileFire(ShotDirection.Up);
+		weapon.ProjectileFire(ShotDirection.Up);
+		Assert.Equal(21, Flying().Count);
+		Assert.Equal(21, ProjectileManager.instance.projectiles[ProjectileType.Bullet].Count);
 	}
 
 	[Fact]
@@ -141,7 +145,7 @@ public class RuleTests : GameTest
 		Assert.NotNull(Find<Chest>());
 		Assert.Empty(Object.FindObjectsOfType<FlyerSpawn>());
 		Assert.Empty(Object.FindObjectsOfType<ChestSpawn>());
-		Assert.NotNull(Find<Slime>());
+		Assert.Equal(-4 - 1.5f - 0.75f, Find<Slime>().transform.position.x, 3);
 	}
 
 	[Fact]

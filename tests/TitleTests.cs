@@ -7,7 +7,7 @@ public class TitleTests : GameTest
 	static TextButtonType Selected() { return Find<TitleScreenManager>().buttons.Single(b => b.selected).action; }
 
 	[Fact]
-	public void DownAndReturnOpenOptionsAndStartGoesThroughLoadingToRoomLevel()
+	public void DownAndReturnOpenOptionsStartGoesThroughLoadingToRoomLevelAndBackQuits()
 	{
 		Load("Title");
 		Assert.Equal(TextButtonType.Start, Selected());
@@ -22,5 +22,9 @@ public class TitleTests : GameTest
 		Assert.Equal("Loading", Application.loadedLevelName);
 		Frames(1);
 		Assert.Equal("RoomLevel", Application.loadedLevelName);
+
+		Load("Title");
+		Press(KeyCode.Escape);
+		Assert.True(UnityHost.quit);
 	}
 }
