@@ -22,7 +22,7 @@ namespace UnityEngine
 		internal static bool building;
 		internal static int frame;
 		static HashSet<KeyValuePair<Collider, Collider>> _contacts = new HashSet<KeyValuePair<Collider, Collider>>();
-		static readonly Dictionary<string, MethodInfo> _messages = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Tuple<Type, string>, MethodInfo> _messages = new Dictionary<Tuple<Type, string>, MethodInfo>();
 
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool quit;
@@ -69,7 +69,7 @@ namespace UnityEngine
 		/// <summary>The app going to or coming back from the background.</summary>
 		public static void ApplicationPause(bool paused)
 		{
-			foreach (Component c in Live()) { Send(c, "OnApplicationPause", paused); }
+			foreach (Component c in components.ToArray().Where(Live)) { Send(c, "OnApplicationPause", paused); }
 		}
 
 		public static void Step(int frames)
@@ -99,15 +99,16 @@ namespace UnityEngine
 			Input.buttonsDown.Clear();
 		}
 
-		static IEnumerable<Component> Live()
+		/// <summary>Checked at each call, as an earlier script may have switched this one off.</summary>
+		static bool Live(Component c)
 		{
-			return components.ToArray().Where(c => c is MonoBehaviour && !c.destroyed && c.awoken && c.en && c.go.activeInHierarchy);
+			return c is MonoBehaviour && !c.destroyed && c.awoken && c.en && c.go.activeInHierarchy;
 		}
 
 		static void StartPass()
 		{
 			foreach (Component c in components.ToArray()) {
-				if (c is MonoBehaviour && !c.destroyed && c.awoken && !c.started && c.en && c.go.activeInHierarchy) {
+				if (Live(c) && !c.started) {
 					c.started = true;
 					Send(c, "Start", null);
 				}
@@ -116,14 +117,14 @@ namespace UnityEngine
 
 		static void Broadcast(string message)
 		{
-			foreach (Component c in Live()) {
-				if (c.started && c.en && c.go.activeInHierarchy) { Send(c, message, null); }
+			foreach (Component c in components.ToArray()) {
+				if (Live(c) && c.started) { Send(c, message, null); }
 			}
 		}
 
 		internal static MethodInfo FindMessage(Type type, string name)
 		{
-			string key = type.FullName + "." + name;
+			var key = Tuple.Create(type, name);
 			if (!_messages.TryGetValue(key, out MethodInfo found)) {
 				for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 					found = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
