@@ -318,8 +318,10 @@ public static class Scenes
 		Transform prefabs = PrefabHolder();
 		float side = variant % 2 == 0 ? -1 : 1;
 		Room room = Room(null, "Room" + variant);
-		room.minDifficulty = variant < 3 ? 0 : 1;
-		room.maxDifficulty = variant < 3 ? 4 : 2;
+		// Every room serves difficulties 0 to 2, so whichever three scenes RoomGenerator cuts, none of
+		// its pools is left empty.
+		room.minDifficulty = 0;
+		room.maxDifficulty = variant % 2 == 0 ? 4 : 2;
 		room.wieght = 1 + variant % 2;
 		Terrain(room.transform, side * 4.5f, -4, 2, 1);
 		Terrain(room.transform, side * 4.5f, -20, 2, 1);
