@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,16 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	protected static List<Projectile> Flying(ProjectileType type)
+	{
+		return ProjectileManager.instance.projectiles[type].Where(p => p.gameObject.activeSelf).ToList();
+	}
+
+	protected static T Spawn<T>(T prefab, float x, float y) where T : Component
+	{
+		return (T)UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
+	}
 
 	/// <summary>Loads a scene and lets every Start run.</summary>
 	protected static void Load(string scene)

@@ -6,16 +6,6 @@ using Xunit;
 /// <summary>The descent itself: input, the rope, shooting, enemies, rooms, upgrades and health.</summary>
 public class PlayTests : GameTest
 {
-	static List<Projectile> Flying(ProjectileType type)
-	{
-		return ProjectileManager.instance.projectiles[type].Where(p => p.gameObject.activeSelf).ToList();
-	}
-
-	static T Spawn<T>(T prefab, float x, float y) where T : Component
-	{
-		return (T)Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
-	}
-
 	[Fact]
 	public void KeysAxesButtonsAndTouchesFeedTheSticksAndFlags()
 	{

@@ -84,16 +84,16 @@ public class RuleTests : GameTest
 		Load("Gameplay");
 		Weapon weapon = Player.instance.weapon;
 		weapon.ProjectileFire(ShotDirection.Right);
-		IEnumerable<double> angles = Flying().Select(p => p.transform.rotation * Vector3.right).Select(d => System.Math.Round(System.Math.Atan2(d.y, d.x) * Mathf.Rad2Deg, 2));
+		IEnumerable<double> angles = Flying(ProjectileType.Bullet).Select(p => p.transform.rotation * Vector3.right).Select(d => System.Math.Round(System.Math.Atan2(d.y, d.x) * Mathf.Rad2Deg, 2));
 		Assert.Equal(new double[] { -10, 0, 10 }, angles.OrderBy(a => a));
 		for (int i = 0; i < 6; i++) { weapon.IncreaseStat(WeaponStats.Spread); weapon.IncreaseStat(WeaponStats.Damage); }
 		Assert.Equal(new object[] { 5, 5, 3f }, new object[] { weapon.spreadLevel, weapon.damageLevel, weapon.damage });
 		Frames(30);
 		weapon.ProjectileFire(ShotDirection.Up);
-		Assert.Equal(7, Flying().Count);
+		Assert.Equal(7, Flying(ProjectileType.Bullet).Count);
 		weapon.ProjectileFire(ShotDirection.Up);
 		weapon.ProjectileFire(ShotDirection.Up);
-		Assert.Equal(21, Flying().Count);
+		Assert.Equal(21, Flying(ProjectileType.Bullet).Count);
 		Assert.Equal(21, ProjectileManager.instance.projectiles[ProjectileType.Bullet].Count);
 	}
 
@@ -154,10 +154,10 @@ public class RuleTests : GameTest
 		Load("Gameplay");
 		Transform prefabs = Scenes.PrefabHolder();
 		HealthPickup heart = Scenes.HealthPickup(prefabs);
-		Bat bat = (Bat)Object.Instantiate(Scenes.Bat(prefabs, heart), new Vector3(0, 20, 0), Quaternion.identity);
-		Slime slime = (Slime)Object.Instantiate(Scenes.Slime(prefabs, heart), new Vector3(0, 20, 0), Quaternion.identity);
-		Wisp wisp = (Wisp)Object.Instantiate(Scenes.Wisp(prefabs), new Vector3(0, 20, 0), Quaternion.identity);
-		SlimerPink pink = (SlimerPink)Object.Instantiate(Scenes.Pink(prefabs, heart), new Vector3(0, 20, 0), Quaternion.identity);
+		Bat bat = Spawn(Scenes.Bat(prefabs, heart), 0, 20);
+		Slime slime = Spawn(Scenes.Slime(prefabs, heart), 0, 20);
+		Wisp wisp = Spawn(Scenes.Wisp(prefabs), 0, 20);
+		SlimerPink pink = Spawn(Scenes.Pink(prefabs, heart), 0, 20);
 		Frames(1);
 		DifficultyManager.instance.SetDifficulty(4);
 		bat.health = 2;
@@ -179,13 +179,8 @@ public class RuleTests : GameTest
 		Assert.Equal(EnemyState.Idle, wisp.enemyState);
 		pink.Hurt(2);
 		Assert.Equal(EnemyState.Dead, pink.enemyState);
-		Assert.Equal(8, ProjectileManager.instance.projectiles[ProjectileType.Rainbow].Count(p => p.gameObject.activeSelf));
+		Assert.Equal(8, Flying(ProjectileType.Rainbow).Count);
 		Frames(51);
 		Assert.False(pink);
-	}
-
-	static List<Projectile> Flying()
-	{
-		return ProjectileManager.instance.projectiles[ProjectileType.Bullet].Where(p => p.gameObject.activeSelf).ToList();
 	}
 }

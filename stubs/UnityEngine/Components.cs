@@ -81,7 +81,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit { distance = float.PositiveInfinity };
 			Vector3 dir = direction.normalized;
-			foreach (Collider c in UnityHost.components.OfType<Collider>().Where(c => c.enabled && c.go.activeInHierarchy)) {
+			foreach (Collider c in UnityHost.LiveColliders()) {
 				float t = c.bounds.Entry(origin, dir);
 				if (t > 0 && t < hit.distance) { hit = new RaycastHit { distance = t, point = origin + dir * t, collider = c }; }
 			}

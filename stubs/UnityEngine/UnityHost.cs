@@ -288,7 +288,7 @@ namespace UnityEngine
 		/// <summary>The physics stand-in: trigger and collision messages for overlapping boxes.</summary>
 		static void Contacts()
 		{
-			Collider[] live = components.OfType<Collider>().Where(c => c.enabled && c.go.activeInHierarchy).ToArray();
+			Collider[] live = LiveColliders().ToArray();
 			Bounds[] boxes = live.Select(c => c.bounds).ToArray();
 			var now = new HashSet<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < live.Length; i++) {
@@ -311,6 +311,12 @@ namespace UnityEngine
 				Both(pair.Key, pair.Value, "OnTriggerExit", c => c);
 			}
 			_contacts = now;
+		}
+
+		/// <summary>The enabled colliders on active objects: what contacts and Raycast see.</summary>
+		internal static IEnumerable<Collider> LiveColliders()
+		{
+			return components.OfType<Collider>().Where(c => c.enabled && c.go.activeInHierarchy);
 		}
 
 		static void Both(Collider a, Collider b, string message, Func<Collider, object> arg)
