@@ -141,11 +141,17 @@ public static class Scenes
 
 		RopePoint anchor = Add<RopePoint>("Anchor", container.transform, 0, 10);
 		anchor.gameObject.AddComponent<Anchor>();
-		for (int i = 9; i >= 1; i--) { Add<RopePoint>("RopePoint", container.transform, 0, i); }
+		// Death cuts the line to its first 11 points (Player.Die), so the rope holds more than that, and
+		// the Fray sits on the rope point at the cut end.
+		Transform cut = null;
+		for (int i = 19; i >= 1; i--) {
+			RopePoint point = Add<RopePoint>("RopePoint", container.transform, 0, i / 2f);
+			if (i == 10) { cut = point.transform; }
+		}
 		RopeRenderer rope = Add<RopeRenderer>("Rope");
 		rope.anchor = anchor;
 		rope.player = player.transform;
-		GameObject fray = Make("Fray");
+		GameObject fray = Make("Fray", cut);
 		fray.tag = "Fray";
 		fray.AddComponent<Renderer>().enabled = false;
 
@@ -391,7 +397,7 @@ public static class Scenes
 	}
 
 	/// <summary>A Goblin with a plain Enemy beside it, so that it fits EnemySpawner's lists; it takes hits
-	/// through its own trigger.</summary>
+	/// through its own trigger, drops the heart while hit and a max-health bone when it dies.</summary>
 	public static Goblin Goblin(Transform prefabs, HealthPickup heart)
 	{
 		Goblin goblin = Add<Goblin>("Goblin", prefabs);
@@ -399,7 +405,9 @@ public static class Scenes
 		Box(goblin.gameObject, 1, 1.5f, true);
 		Add<Animator>("Sprite", goblin.transform);
 		goblin.bone = heart.transform;
-		goblin.emptyBone = heart.transform;
+		HealthPickup emptyBone = HealthPickup(prefabs);
+		emptyBone.maxHealth = true;
+		goblin.emptyBone = emptyBone.transform;
 		return goblin;
 	}
 

@@ -50,8 +50,8 @@ public class PlayTests : GameTest
 		Assert.Equal("13.9 FT.", Find<ScoreText>().guiText.text);
 		Assert.Equal(-20, camera.position.y, 1);
 		LineRenderer line = Find<RopeRenderer>().GetComponent<LineRenderer>();
-		Assert.Equal(11, line.positions.Length);
-		Assert.Equal(player.transform.position, line.positions[10]);
+		Assert.Equal(21, line.positions.Length);
+		Assert.Equal(player.transform.position, line.positions[20]);
 
 		UnityHost.SetKey(KeyCode.S, false);
 		UnityHost.SetKey(KeyCode.W, true);
@@ -238,19 +238,22 @@ public class PlayTests : GameTest
 		Spawn(heart, 0, 0);
 		Frames(2);
 		Assert.Equal(2.5f, player.health);
-		heart.maxHealth = true;
-		Spawn(heart, 0, 0);
+		Spawn(Scenes.Goblin(Scenes.PrefabHolder(), heart).emptyBone, 0, 0);
 		Frames(2);
 		Assert.Equal(4, player.maxHealth);
 		Assert.Equal(3.5f, player.health);
 		Assert.True(bar.bones[3].enabled);
 
 		Frames(50);
+		LineRenderer line = Find<RopeRenderer>().GetComponent<LineRenderer>();
+		Assert.True(line.positions.Length > 11);
 		player.Hurt(4);
 		Frames(1);
 		Assert.True(player.isDead);
-		Assert.Equal(11, Find<RopeRenderer>().GetComponent<LineRenderer>().positions.Length);
-		Assert.True(GameObject.FindGameObjectWithTag("Fray").renderer.enabled);
+		Assert.Equal(11, line.positions.Length);
+		GameObject fray = GameObject.FindGameObjectWithTag("Fray");
+		Assert.True(fray.renderer.enabled);
+		Assert.Equal(fray.transform.position, line.positions[10]);
 		Frames(200);
 		Assert.Equal("Death", Application.loadedLevelName);
 	}
