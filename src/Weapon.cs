@@ -105,7 +105,7 @@ public class Weapon : MonoBehaviour {
 
       // Flash lasts about 0.1 seconds after a shot, measured against the full delay the timer
       // started from.
-      if (muzzleFlash.enabled && _shotDelayTimer < shotDelay - 0.1f)
+      if (muzzleFlash.enabled && _shotDelayTimer <= shotDelay - 0.1f)
       {
         muzzleFlash.enabled = false;
       }

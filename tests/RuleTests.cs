@@ -86,7 +86,7 @@ public class RuleTests : GameTest
 		weapon.ProjectileFire(ShotDirection.Right);
 		IEnumerable<double> angles = Flying(ProjectileType.Bullet).Select(p => p.transform.rotation * Vector3.right).Select(d => System.Math.Round(System.Math.Atan2(d.y, d.x) * Mathf.Rad2Deg, 2));
 		Assert.Equal(new double[] { -10, 0, 10 }, angles.OrderBy(a => a));
-		for (int i = 0; i < 6; i++) { weapon.IncreaseStat(WeaponStats.Spread); weapon.IncreaseStat(WeaponStats.Damage); }
+		for (int i = 0; i < 6; i++) { weapon.IncreaseStat(WeaponStats.Spread); weapon.IncreaseStat(WeaponStats.Damage); weapon.IncreaseStat(WeaponStats.FireRate); }
 		Assert.Equal(new object[] { 5, 5, 3f }, new object[] { weapon.spreadLevel, weapon.damageLevel, weapon.damage });
 		Frames(30);
 		weapon.ProjectileFire(ShotDirection.Up);
@@ -95,6 +95,9 @@ public class RuleTests : GameTest
 		weapon.ProjectileFire(ShotDirection.Up);
 		Assert.Equal(21, Flying(ProjectileType.Bullet).Count);
 		Assert.Equal(21, ProjectileManager.instance.projectiles[ProjectileType.Bullet].Count);
+		weapon.Shoot(ShotDirection.Up);
+		Frames(10);
+		Assert.False(weapon.muzzleFlash.enabled);
 	}
 
 	[Fact]
