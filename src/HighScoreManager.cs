@@ -19,7 +19,7 @@ public class HighScoreManager : MonoBehaviour {
 		if (just.Length > 0 && !string.IsNullOrEmpty(just[0])) {
 			// float.Parse throws on a malformed entry, and having more scores than bones or texts
 			// goes out of range.
-			float[] floats = System.Array.ConvertAll (just, float.Parse);
+			float[] floats = System.Array.ConvertAll (just, s => float.Parse (s, System.Globalization.CultureInfo.InvariantCulture));
 			list.AddRange (floats);
 			for (int i = 0; i < floats.Length; i++) {
 				int boneWeight = Constants.BoneFromScore(floats[i]);

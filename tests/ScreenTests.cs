@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -63,13 +64,23 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
-	public void HighScoresShowTheSavedScoresWithTheirBonesAndBackGoesToTitle()
+	public void HighScoresShowTheScoresSavedBeforeAQuitInAnyCultureWithTheirBonesAndBackGoesToTitle()
 	{
-		PlayerPrefs.SetString("highscores", "250,120.5");
-		Load("HighScores");
+		PlayerPrefs.SetString("highscores", "250");
+		Player.feetTraveled = 120.5f;
+		Load("Death");
+		Press(KeyCode.Backspace);
+		Press(KeyCode.Escape);
+		Assert.True(UnityHost.quit);
+		UnityHost.Reset(data);
+		Scenes.RegisterAll();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Load("HighScores"); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		HighScoreManager scores = Find<HighScoreManager>();
-		Assert.Equal("250.0 feet", scores.scoreTexts[0].text);
-		Assert.Equal("120.5 feet", scores.scoreTexts[1].text);
+		Assert.Equal("250,0 feet", scores.scoreTexts[0].text);
+		Assert.Equal("120,5 feet", scores.scoreTexts[1].text);
 		Assert.Same(scores.boneMaterials[2], scores.bones[0].material);
 		Assert.Same(scores.boneMaterials[1], scores.bones[1].material);
 		Press(KeyCode.Backspace);

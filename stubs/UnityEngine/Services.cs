@@ -27,7 +27,8 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { UnityHost.levelToLoad = Index(name); }
 		public static void LoadLevelAdditive(string name) { LoadLevelAdditive(Index(name)); }
 		public static void LoadLevelAdditive(int index) { UnityHost.additiveLoads.Add(index); }
-		public static void Quit() { UnityHost.quit = true; }
+		/// <summary>Saves PlayerPrefs to disk first, as Unity does when the application quits.</summary>
+		public static void Quit() { PlayerPrefs.Save(); UnityHost.quit = true; }
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 	}
 
