@@ -15,7 +15,10 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "corgi-tests", Guid.NewGuid().ToString("N"));
 
-	protected GameTest()
+	protected GameTest() { Restart(); }
+
+	/// <summary>A fresh start of the game on this test's data folder.</summary>
+	protected void Restart()
 	{
 		UnityHost.Reset(data);
 		UnityHost.log = TextWriter.Null;

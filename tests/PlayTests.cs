@@ -234,11 +234,12 @@ public class PlayTests : GameTest
 		Frames(1);
 		Assert.Equal(new[] { bar.full, bar.half, bar.empty }, bar.bones.Take(3).Select(b => b.texture));
 		Assert.False(bar.bones[3].enabled);
-		HealthPickup heart = Scenes.HealthPickup(Scenes.PrefabHolder());
+		Transform prefabs = Scenes.PrefabHolder();
+		HealthPickup heart = Scenes.HealthPickup(prefabs);
 		Spawn(heart, 0, 0);
 		Frames(2);
 		Assert.Equal(2.5f, player.health);
-		Spawn(Scenes.Goblin(Scenes.PrefabHolder(), heart).emptyBone, 0, 0);
+		Spawn(Scenes.Goblin(prefabs, heart).emptyBone, 0, 0);
 		Frames(2);
 		Assert.Equal(4, player.maxHealth);
 		Assert.Equal(3.5f, player.health);

@@ -72,8 +72,7 @@ public class ScreenTests : GameTest
 		Press(KeyCode.Backspace);
 		Press(KeyCode.Escape);
 		Assert.True(UnityHost.quit);
-		UnityHost.Reset(data);
-		Scenes.RegisterAll();
+		Restart();
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try { Load("HighScores"); }
