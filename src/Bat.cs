@@ -178,8 +178,6 @@ public class Bat : Enemy
 
                 if (_isRetreat)
                 {
-                    _distanceFromRetreat = Vector3.Distance(transform.position, _retreatPoint);
-
                     // The retreat point is chosen once, 5 units away from the player's side at the
                     // lower sway height, and cleared when the retreat ends.
                     if (!_setRetreatPoint)
@@ -195,6 +193,7 @@ public class Bat : Enemy
                             _retreatPoint = new Vector3(transform.position.x + 5, _swayPointDown.y, transform.position.z);
                         }
                     }
+                    _distanceFromRetreat = Vector3.Distance(transform.position, _retreatPoint);
 
                     if (_distanceFromRetreat < 0.5f)
                     {

@@ -41,8 +41,9 @@ public class Bullet : MonoBehaviour {
 			Vector3 heading = transform.forward * _speed;
 			heading += _momentum;
 		
-			// Moves a fixed amount per frame, not scaled by deltaTime, so travel speed depends on
-			// frame rate.
+			// Speed and momentum are per frame at 30 frames a second, as for the weapon's projectiles,
+			// so the step is scaled by deltaTime and travel speed does not depend on frame rate.
+			heading *= 30 * Time.deltaTime;
 			transform.position += heading;			
 			
 			Vector3 expand = Vector3.one * sender.spread * Time.deltaTime * sender.shotSpeed;

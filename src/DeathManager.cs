@@ -230,6 +230,7 @@ public class DeathManager : MonoBehaviour
         screenTexture.ReadPixels(new Rect(0,0,Screen.width,Screen.height),0,0);
         screenTexture.Apply();
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
         string destination = System.IO.Path.Combine (Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmssScreenShot") + ".png");
         System.IO.File.WriteAllBytes(destination,dataToSave);
 		

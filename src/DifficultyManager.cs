@@ -64,6 +64,6 @@ public class DifficultyManager : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		instance = null;
+		if (instance == this) instance = null;
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class LightFlicker : MonoBehaviour {
 
 	private Light _light;
-	private float _lightMod;
+	private float _lightMod = 2f;
 
 	void Start () {
 		_light = GetComponent<Light>();

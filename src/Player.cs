@@ -135,11 +135,11 @@ public class Player : MonoBehaviour {
 
 			if (bottom.collision && !left.collision && !right.collision && vInput >= 0) { // Set rope origin only on the ground
 				cam.needsUpdate = true;
-				// Moves the container by the drifted local offset and puts the player back, so the
-				// rope origin follows the landing spot without the player jumping.
+				// Moves the container so the player sits at its rest height in it, and puts the player
+				// back, so the rope origin follows the landing spot without the player jumping.
 				if (transform.localPosition.y != _startY) { // Ew gross
 					Vector3 _tempPos = transform.position;
-					playerContainer.transform.position = transform.position + new Vector3(0, transform.localPosition.y - _startY, 0);
+					playerContainer.transform.position = transform.position - new Vector3(0, _startY, 0);
 					transform.position = _tempPos;
 				}
 			}

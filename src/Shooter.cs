@@ -80,7 +80,8 @@ public class Shooter : MonoBehaviour {
 				}
 				else {
 					Vector3 _scaledDirection = direction;
-					_scaledDirection.Scale(transform.lossyScale);
+					// Aim at the player is already in world space; only an inspector direction is mirrored.
+					if (!shootPlayer) _scaledDirection.Scale(transform.lossyScale);
 					_scaledDirection.Normalize();
 					ProjectileManager.instance.FireProjectile(slimeballStats, transform.position, _scaledDirection);
 				}

@@ -54,14 +54,14 @@ public class Slime : Enemy {
             _isSpriteFlipped = false;
             if(Physics.Raycast(transform.position, Vector3.left, out hit))
             {
-                pos.x -= hit.distance + 0.75f;
+                pos.x -= hit.distance - 0.75f;
             }
         }else{
             _isSpriteFlipped = true;
             transform.localScale = new Vector3 (transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
             if (Physics.Raycast(transform.position, Vector3.right, out hit))
             {
-                pos.x += hit.distance + 0.75f;
+                pos.x += hit.distance - 0.75f;
             }
         }
 
@@ -228,9 +228,8 @@ public class Slime : Enemy {
         transform.localScale = Vector3.Lerp(transform.localScale, _targetScale, Time.deltaTime / 16);
         if (_deathCounter >= _deathTime){
 			_deathCounter = 0;
-            // A drop happens when the roll exceeds healthDropChance, so the chance is 1 −
-            // healthDropChance.
-            if (Random.value > healthDropChance)
+            // Random.value is in 0..1, so a drop happens with probability healthDropChance.
+            if (Random.value < healthDropChance)
             {
                 Object heart = Instantiate(healthPrefab, healthSpawn.position, healthSpawn.rotation); //spawn health item on enemy DEATH
             }
@@ -270,7 +269,7 @@ public class Slime : Enemy {
             _lastScale = transform.localScale;
             _targetScale = new Vector3(_scaleMax, _scaleMax, 1f);
             // A mirrored slime has a negative scale x, so the target keeps it mirrored.
-            if (_lastScale.x < 1.0f)
+            if (_lastScale.x < 0f)
             {
                 _targetScale.x = -Mathf.Abs(_targetScale.x);
             }

@@ -232,8 +232,7 @@ public class Weapon : MonoBehaviour {
           rangeLevel++;
 
         range = Constants.GetStatFromLevel(stat, rangeLevel);
-        // Uses the current projectile speed, so the range-to-lifespan ratio holds only for the
-        // speed set at this moment.
+        // Uses the current projectile speed; a later shot speed boost recomputes it.
         _projectileStats.lifeSpan = range / _projectileStats.speed;
         break;
       case WeaponStats.ShotSpeed:
@@ -241,9 +240,9 @@ public class Weapon : MonoBehaviour {
           shotSpeedLevel++;
         
         shotSpeed = Constants.GetStatFromLevel(stat, shotSpeedLevel);
-        // Lifespan is not recomputed here, so raising shot speed alone also lengthens the distance
-        // a bullet travels until range is next raised.
+        // Lifespan is recomputed so a bullet still dies after about range units.
         _projectileStats.speed = shotSpeed * 30;
+        _projectileStats.lifeSpan = range / _projectileStats.speed;
         break;
       case WeaponStats.Spread:
         if (spreadLevel < Constants.maxStat)

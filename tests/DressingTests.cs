@@ -24,7 +24,6 @@ public class DressingTests : GameTest
 		Renderer hidden = Scenes.Add<Renderer>("Hidden");
 		hidden.gameObject.AddComponent<Hide>();
 		Light flicker = Scenes.Add<Light>("Flicker");
-		flicker.intensity = 0;
 		flicker.gameObject.AddComponent<LightFlicker>();
 		locked.transform.position = new Vector3(1, 1, 0);
 		Frames(1);
@@ -39,7 +38,7 @@ public class DressingTests : GameTest
 		Assert.Equal(new Vector3(3, 1, 0), locked.transform.position);
 		Assert.Equal(0.04f, water.renderer.material.mainTextureOffset.y, 4);
 		Assert.False(hidden.enabled);
-		Assert.Equal(0.4f, flicker.intensity, 4);
+		Assert.Equal(1.4f, flicker.intensity, 4);
 	}
 
 	[Fact]
@@ -73,7 +72,7 @@ public class DressingTests : GameTest
 		Assert.Same(clip, audio.audioSource.lastPlayed);
 		Assert.Equal(AudioRolloffMode.Linear, audio.audioSource.rolloffMode);
 		Assert.Equal(0.2f, crate.rigidbody.velocity.y, 4);
-		Assert.Equal(4.5f, bullet.transform.position.z, 3);
+		Assert.Equal(9 * 0.5f * 30 * Time.deltaTime, bullet.transform.position.z, 3);
 		Frames(20);
 		Assert.False(shard || bullet);
 		Assert.True(later);

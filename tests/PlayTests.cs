@@ -67,7 +67,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void APlayerStartingAboveItsContainerComesBackToItsRestHeight()
+	public void APlayerStartingAboveItsContainerComesBackToItsRestHeightInTheAirAndOnTheGround()
 	{
 		UnityHost.Load("Gameplay");
 		Player player = Player.instance;
@@ -78,6 +78,11 @@ public class PlayTests : GameTest
 		Assert.True(player.transform.localPosition.y < 0.99f);
 		Frames(100);
 		Assert.Equal(1, player.transform.localPosition.y, 2);
+
+		Scenes.Box(Scenes.Make("Ground", null, 0, 0.05f), 4, 0.8f, false).tag = "Terrain";
+		player.transform.localPosition = new Vector3(0, 0.95f, 0);
+		Frames(5);
+		Assert.Equal(1, player.transform.localPosition.y, 3);
 	}
 
 	[Fact]
@@ -155,9 +160,15 @@ public class PlayTests : GameTest
 	{
 		Load("Gameplay");
 		Player player = Player.instance;
-		Spawn(Scenes.Wisp(Scenes.PrefabHolder()), 6, 0);
+		Transform prefabs = Scenes.PrefabHolder();
+		Slime slime = Spawn(Scenes.Slime(prefabs, Scenes.HealthPickup(prefabs)), 4, 0);
 		for (int i = 0; i < 250 && player.health == 3; i++) { Frames(1); }
 		Assert.Equal(2, player.health);
+		Object.Destroy(slime.gameObject);
+		Frames(60);
+		Spawn(Scenes.Wisp(prefabs), 6, 0);
+		for (int i = 0; i < 250 && player.health == 2; i++) { Frames(1); }
+		Assert.Equal(1, player.health);
 	}
 
 	[Fact]

@@ -23,6 +23,9 @@ public class RuleTests : GameTest
 	{
 		Load("Gameplay");
 		DifficultyManager d = DifficultyManager.instance;
+		Scenes.Add<DifficultyManager>("Duplicate");
+		Frames(1);
+		Assert.Same(d, DifficultyManager.instance);
 		d.SetDifficulty(10);
 		Assert.Equal(new object[] { 2, 3, 5, true, 1, 0.25f, 0f }, new object[] { d.difficulty, d.batHealth, d.flyersToSpawn, d.needSpawnChest, d.maxPinks, d.pinkChance, d.wispChance });
 		d.SetDifficulty(1);
@@ -148,7 +151,11 @@ public class RuleTests : GameTest
 		Assert.NotNull(Find<Chest>());
 		Assert.Empty(Object.FindObjectsOfType<FlyerSpawn>());
 		Assert.Empty(Object.FindObjectsOfType<ChestSpawn>());
-		Assert.Equal(-4 - 1.5f - 0.75f, Find<Slime>().transform.position.x, 3);
+		Assert.Equal(-4 - 1.5f + 0.75f, Find<Slime>().transform.position.x, 3);
+		Transform prefabs = Scenes.PrefabHolder();
+		Slime right = Spawn(Scenes.Slime(prefabs, Scenes.HealthPickup(prefabs)), 4, -12);
+		Frames(1);
+		Assert.Equal(4 + 1.5f - 0.75f, right.transform.position.x, 3);
 	}
 
 	[Fact]
@@ -158,7 +165,7 @@ public class RuleTests : GameTest
 		Transform prefabs = Scenes.PrefabHolder();
 		HealthPickup heart = Scenes.HealthPickup(prefabs);
 		Bat bat = Spawn(Scenes.Bat(prefabs, heart), 0, 20);
-		Slime slime = Spawn(Scenes.Slime(prefabs, heart), 0, 20);
+		Slime slime = Spawn(Scenes.Slime(prefabs, heart), -1, 20);
 		Wisp wisp = Spawn(Scenes.Wisp(prefabs), 0, 20);
 		SlimerPink pink = Spawn(Scenes.Pink(prefabs, heart), 0, 20);
 		Frames(1);
@@ -176,6 +183,8 @@ public class RuleTests : GameTest
 		Frames(30);
 		slime.Hurt(1);
 		Assert.Equal(EnemyState.Retreat, slime.enemyState);
+		Frames(30);
+		Assert.Equal(0.5f, slime.transform.localScale.x, 3);
 		wisp.Hurt(0.5f);
 		Assert.Equal(EnemyState.Hit, wisp.enemyState);
 		Frames(1);
