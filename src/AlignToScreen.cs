@@ -17,11 +17,11 @@ public class AlignToScreen : MonoBehaviour
 			{
 				// Half the visible width is orthographicSize times aspect; size 5 at 16:9 gives
 				// about 8.89 units.
-				pos.x -= (Camera.main.orthographicSize * ((float)Screen.width/(float)Screen.height) );
+				pos.x -= (Camera.main.orthographicSize * ((float)Screen.width/Screen.height) );
 			}
 			else
 			{
-				pos.x += Camera.main.orthographicSize * ((float)Screen.width/(float)Screen.height);
+				pos.x += Camera.main.orthographicSize * ((float)Screen.width/Screen.height);
 			}
 		}
 		if (y)

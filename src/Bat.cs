@@ -123,7 +123,7 @@ public class Bat : Enemy
                 // Random.value is in 0..1, so a drop happens with probability healthDropChance.
                 if (Random.value < healthDropChance)
                 {
-                    Object heart = Instantiate(healthPrefab, transform.position, Quaternion.identity); //spawn health item on enemy DEATH
+                    Instantiate(healthPrefab, transform.position, Quaternion.identity); //spawn health item on enemy DEATH
                 }
                 _setDeathKnockback = true;
                 _knockbackDirection = (transform.position - Player.instance.transform.position).normalized;

@@ -38,7 +38,7 @@ public class Chest : MonoBehaviour
 				GetComponent<Animator>().SetTrigger("Open");
 				opened = true;
 				
-				StatBoost boost = ((Transform)Instantiate(statBoostPrefab, (Vector3)(transform.position + new Vector3(0, 0.75f, -0.2f)), Quaternion.identity)).GetComponent<StatBoost>();
+				StatBoost boost = ((Transform)Instantiate(statBoostPrefab, transform.position + new Vector3(0, 0.75f, -0.2f), Quaternion.identity)).GetComponent<StatBoost>();
 				boost.chest = this;
 				// Picks 0 to 4 inclusive; the max of Random.Range with ints is exclusive.
 				int stat = Random.Range(0, 5);

@@ -67,7 +67,7 @@ public class EnemySpawner : MonoBehaviour
 				return;
 			}
 			
-			Enemy e = Instantiate(enemy, transform.position, Quaternion.identity) as Enemy;
+			Instantiate(enemy, transform.position, Quaternion.identity);
 		}
 	}
 }

@@ -51,7 +51,6 @@ public class MainCamera : MonoBehaviour {
 				// Progress runs 0 to 1 over shakeTime, steadily pulling the offset toward zero, its
 				// rest.
 				float currentShakeFactor = _shakeTimer / shakeTime;
-				float tempFactor = shakeFactor * (1f - currentShakeFactor);
 				_shakeDelta = Vector3.Lerp(_shakeDelta, Vector3.zero, currentShakeFactor);
 				transform.position += _shakeDelta;
 			}
@@ -62,8 +61,7 @@ public class MainCamera : MonoBehaviour {
 	/// The offset uses the old shakeFactor; the new factor takes effect on the next shake.
 	/// </summary>
 	public void Shake(float factor = 1f, float time = 1f) {
-		float factorHolder = shakeFactor;
-		_shakeDelta = Vector3.up * Random.Range(-factorHolder, factorHolder) + Vector3.left * Random.Range (-factorHolder, factorHolder);
+		_shakeDelta = Vector3.up * Random.Range(-shakeFactor, shakeFactor) + Vector3.left * Random.Range (-shakeFactor, shakeFactor);
 		_shakeTimer = 0f;
 		shaking = true;
 		shakeTrigger = false;

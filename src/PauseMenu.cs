@@ -17,7 +17,7 @@ public class PauseMenu : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Pause toggles; back only unpauses.
-		if (_input.pause == true || (isPaused && _input.back)) {
+		if (_input.pause || (isPaused && _input.back)) {
 			SetPaused(!isPaused);
 		}
 	}

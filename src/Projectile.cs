@@ -69,8 +69,7 @@ public class Projectile : MonoBehaviour {
 		_lifeSpanCounter = 0;
 		_dying = false;
 
-		Vector3 rotationVector = Vector3.right;
-		Quaternion newRotation = Quaternion.FromToRotation(rotationVector, direction);
+		Quaternion newRotation = Quaternion.FromToRotation(Vector3.right, direction);
 		// A leftward shot would come out as a 180-degree y flip, which mirrors the sprite; a z
 		// roll is used instead.
 		if (newRotation.eulerAngles.y == 180) {

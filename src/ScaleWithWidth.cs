@@ -14,7 +14,7 @@ public class ScaleWithWidth : MonoBehaviour
 	{
 		// At a 4:3 screen the ratio is 1 and the scale stays unchanged; factor 0 ignores width.
 		float defRatio = 4f / 3f;
-		float yR = (float)Screen.width / (float)Screen.height / defRatio;
+		float yR = (float)Screen.width / Screen.height / defRatio;
 		transform.localScale = _startScale * (factor * yR + (1f - factor));
 	}
 }

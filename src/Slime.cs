@@ -231,7 +231,7 @@ public class Slime : Enemy {
             // Random.value is in 0..1, so a drop happens with probability healthDropChance.
             if (Random.value < healthDropChance)
             {
-                Object heart = Instantiate(healthPrefab, healthSpawn.position, healthSpawn.rotation); //spawn health item on enemy DEATH
+                Instantiate(healthPrefab, healthSpawn.position, healthSpawn.rotation); //spawn health item on enemy DEATH
             }
             Destroy(gameObject);
 		}

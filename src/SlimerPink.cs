@@ -59,11 +59,11 @@ public class SlimerPink : Enemy {
 		case EnemyState.Dead:
             Explode();
             Destroy (gameObject, 1);
-            // The double negation uses Unity's object-to-bool conversion, so a prefab that is not
+            // The check uses Unity's object-to-bool conversion, so a prefab that is not
             // assigned or has been destroyed spawns nothing.
-            if (!!healthPrefab)
+            if (healthPrefab)
             {
-                Object heart = Instantiate(healthPrefab, transform.position, Quaternion.identity); //instantiate health item when enemy turns DEAD
+                Instantiate(healthPrefab, transform.position, Quaternion.identity); //instantiate health item when enemy turns DEAD
             }
             _animator.SetTrigger ("Dead");
 			break;

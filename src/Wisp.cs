@@ -67,7 +67,7 @@ public class Wisp : Enemy {
 		
 		// The Attacking parameter changes only when the burst state changes. The implicit bool
 		// check guards against the shooter having been destroyed on death.
-		if(_shooter == true && _shooting != _shooter.burstsInProgress){
+		if(_shooter && _shooting != _shooter.burstsInProgress){
 			_shooting = _shooter.burstsInProgress;
 			_animator.SetBool("Attacking",_shooting);
 		}
