@@ -68,17 +68,17 @@ public class Billboard : MonoBehaviour
 				_origRotQuaternion = this.transform.rotation;
 			}
 			
-			Vector3 newOld = Quaternion.LookRotation(mainCamera.transform.position - (this.transform.position + originOffset)).eulerAngles;
+			Vector3 lookAngles = Quaternion.LookRotation(mainCamera.transform.position - (this.transform.position + originOffset)).eulerAngles;
 			
-			_newX = newOld.x;
-			_newY = newOld.y;
-			_newZ = newOld.z;
+			_newX = lookAngles.x;
+			_newY = lookAngles.y;
+			_newZ = lookAngles.z;
 			
 			if(x)
 			{
 				// Adding 360 before the modulo keeps the result non-negative, e.g. 350 + 360 + 20
 				// = 730 % 360 = 10, then negated to -10.
-				_newX = -((newOld.x + 360 + xRotationOffset) % 360);
+				_newX = -((lookAngles.x + 360 + xRotationOffset) % 360);
 			}
 			else
 			{
@@ -89,7 +89,7 @@ public class Billboard : MonoBehaviour
 			{
 				// Flips the look direction by 180 degrees so the front faces the camera, wrapped
 				// into 0 to 360.
-				_newY = (newOld.y + 180) %360;
+				_newY = (lookAngles.y + 180) %360;
 				
 			}
 			else
@@ -105,15 +105,15 @@ public class Billboard : MonoBehaviour
 				_newZ = _origRot.z;
 			}
 			
-			Quaternion oldNewRot = Quaternion.Euler(_newX, _newY, _newZ);
+			Quaternion newRot = Quaternion.Euler(_newX, _newY, _newZ);
 		
 			if(dampenAmount != 0)
 			{					
 				 // Pulls the facing rotation back toward the starting rotation; 0 gives full
 				 // facing, 1 keeps the start.
-				 oldNewRot = Quaternion.Lerp(oldNewRot, _origRotQuaternion, dampenAmount);	
+				 newRot = Quaternion.Lerp(newRot, _origRotQuaternion, dampenAmount);	
 			}
-			this.transform.rotation = oldNewRot;
+			this.transform.rotation = newRot;
 		}
 		
 	}

@@ -34,7 +34,7 @@ public class DifficultyManager : MonoBehaviour {
 		// Integer division: rooms 0-3 give difficulty 0 and rooms 4-7 give 1.
 		difficulty = (int)Mathf.Floor(roomsSpawned / 4);
 
-		// Updae HP
+		// Update HP
 		batHealth = Mathf.Clamp(1 + difficulty, 1, 4);
 
 		// Update room flyer count

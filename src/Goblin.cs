@@ -73,11 +73,11 @@ public class Goblin : MonoBehaviour {
 	/// Any hit alerts the goblin, but damage lands only when the hit timer has run out, giving
 	/// hitTime seconds of invulnerability.
 	/// </summary>
-	public void Hit(float f) {
+	public void Hit(float damage) {
 		alerted = true;
 		if (_hitTimer <= 0 && health > 0) {
 			_hitTimer = hitTime;
-			health -= f;
+			health -= damage;
 			if (health > 0) {
 				_anim.SetTrigger("Hit");
 				if (Random.value <= boneChance) {

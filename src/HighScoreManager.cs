@@ -14,16 +14,16 @@ public class HighScoreManager : MonoBehaviour {
 		List<float> list = new List<float> ();
 		// Scores are stored as one comma-separated string; an empty or missing key yields one
 		// empty entry, which is skipped.
-		string [] just = PlayerPrefs.GetString ("highscores").Split (',');
+		string [] scoreStrings = PlayerPrefs.GetString ("highscores").Split (',');
 		Debug.Log(PlayerPrefs.GetString("highscores"));
-		if (just.Length > 0 && !string.IsNullOrEmpty(just[0])) {
+		if (scoreStrings.Length > 0 && !string.IsNullOrEmpty(scoreStrings[0])) {
 			// float.Parse throws on a malformed entry, and having more scores than bones or texts
 			// goes out of range.
-			float[] floats = System.Array.ConvertAll (just, s => float.Parse (s, System.Globalization.CultureInfo.InvariantCulture));
+			float[] floats = System.Array.ConvertAll (scoreStrings, s => float.Parse (s, System.Globalization.CultureInfo.InvariantCulture));
 			list.AddRange (floats);
 			for (int i = 0; i < floats.Length; i++) {
-				int boneWeight = Constants.BoneFromScore(floats[i]);
-				bones [i].material = boneMaterials [boneWeight];
+				int boneIndex = Constants.BoneFromScore(floats[i]);
+				bones [i].material = boneMaterials [boneIndex];
 				scoreTexts [i].text = floats [i].ToString ("0.0") + " feet";
 			}
 		}

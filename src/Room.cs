@@ -40,7 +40,7 @@ public class Room : MonoBehaviour {
 		int pinkCount = 0;
 		for (int i = 0; i < DifficultyManager.instance.flyersToSpawn; i++) {
 			if (_flyerSpawns.Count <= 0) {
-				break;// nothing can pawn :(
+				break;// nothing can spawn :(
 			}
 
 			// Wisps

@@ -29,9 +29,9 @@ public class TitleScreenManager : MonoBehaviour
         PlayGamesPlatform.Activate();
 
 		// A stored decline skips the automatic sign-in prompt.
-		var result = PlayerPrefs.GetString("DeclinedSignIn") == "1";
+		var declinedSignIn = PlayerPrefs.GetString("DeclinedSignIn") == "1";
 
-		Debug.Log ("Declined SignIn: " + result);
+		Debug.Log ("Declined SignIn: " + declinedSignIn);
 
 		if (PlayGamesPlatform.Instance.IsAuthenticated())
 		{
@@ -44,7 +44,7 @@ public class TitleScreenManager : MonoBehaviour
 			SignOutButton signOutButton = FindObjectOfType<SignOutButton>();
 			signOutButton.gameObject.SetActive(false);
 
-			if (!result)
+			if (!declinedSignIn)
 			{
 				PlayGamesPlatform.Instance.Authenticate((success) => {
 					Debug.Log("GPG Authenticate: " + success);

@@ -187,10 +187,10 @@ public class Weapon : MonoBehaviour {
 
   public void ProjectileFire(ShotDirection direction)
   {
-    Vector3 direction1 = shotVectors[(int)direction];
+    Vector3 forward = shotVectors[(int)direction];
     // The neighbour in shotVectors is a perpendicular, so RotateTowards fans shots in the plane of
     // the firing axis; the modulo wraps down back to left.
-    Vector3 direction2 = shotVectors[((int)direction + 1) % shotDirections.Length];
+    Vector3 perpendicular = shotVectors[((int)direction + 1) % shotDirections.Length];
 
     // numShots is always at least 3 for positive levels, so numShots - 1 never divides by zero
     // below.
@@ -204,7 +204,7 @@ public class Weapon : MonoBehaviour {
       // and +10 degrees across a 20 degree fan.
       float angle = spreadAngle * ((i - meanShot) / (numShots - 1));
       Debug.Log("Angle " + angle);
-      Vector3 shotVector = Vector3.RotateTowards(direction1, direction2, Mathf.Deg2Rad * angle, 0);
+      Vector3 shotVector = Vector3.RotateTowards(forward, perpendicular, Mathf.Deg2Rad * angle, 0);
 
       ProjectileManager.instance.FireProjectile(_projectileStats, bulletLandmark.position, shotVector);
     }
