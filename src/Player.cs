@@ -138,9 +138,9 @@ public class Player : MonoBehaviour {
 				// Moves the container so the player sits at its rest height in it, and puts the player
 				// back, so the rope origin follows the landing spot without the player jumping.
 				if (transform.localPosition.y != _startY) { // Ew gross
-					Vector3 _tempPos = transform.position;
+					Vector3 tempPos = transform.position;
 					playerContainer.transform.position = transform.position - new Vector3(0, _startY, 0);
-					transform.position = _tempPos;
+					transform.position = tempPos;
 				}
 			}
 		

@@ -60,12 +60,12 @@ public class ProjectileManager : MonoBehaviour {
 		Projectile p = null;
 
 		// Dictionary init check
-		List<Projectile> _pList;
+		List<Projectile> pList;
 		// Lazily creates the list for a type the first time it is seen.
-		projectiles.TryGetValue(type, out _pList);
-		if (_pList == null) {
-			_pList = new List<Projectile>();
-			projectiles.Add(type, _pList);
+		projectiles.TryGetValue(type, out pList);
+		if (pList == null) {
+			pList = new List<Projectile>();
+			projectiles.Add(type, pList);
 		}
 	
 
@@ -97,7 +97,7 @@ public class ProjectileManager : MonoBehaviour {
 
 		// Parenting under the manager keeps pooled objects out of the scene root.
 		p.transform.parent = transform;
-		_pList.Add(p);
+		pList.Add(p);
 
 		return p;
 	}
@@ -105,15 +105,15 @@ public class ProjectileManager : MonoBehaviour {
 	public Projectile FireProjectile(ProjectileStats stats, Vector3 origin, Vector3 direction) {
 		// Find appropriate, available list
 		Projectile p = null;
-		List<Projectile> _pList;
-		projectiles.TryGetValue(stats.type, out _pList);
+		List<Projectile> pList;
+		projectiles.TryGetValue(stats.type, out pList);
 
-		if (_pList != null) {
+		if (pList != null) {
 			// Find available matching projectile
-			for (int i = 0; i < _pList.Count; i++) {
+			for (int i = 0; i < pList.Count; i++) {
 				// Takes the first inactive instance; if all are busy, the pool grows by one.
-				if (!_pList[i].gameObject.activeInHierarchy) {
-					p = _pList[i];
+				if (!pList[i].gameObject.activeInHierarchy) {
+					p = pList[i];
 					break;
 				}
 			}

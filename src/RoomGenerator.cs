@@ -50,15 +50,15 @@ public class RoomGenerator : MonoBehaviour {
 	void Start() {
 
 		// Setup
-		Room[] _rooms = FindObjectsOfType<Room>();
+		Room[] rooms = FindObjectsOfType<Room>();
 		_roomPool = new List<List<Room>>();
 		for (int i = 0; i < 3; i++) {
 			_roomPool.Add(new List<Room>());
 		}
 
 		// Organize rooms
-		for (int i = 0; i < _rooms.Length; i++) {
-			Room r = _rooms[i];
+		for (int i = 0; i < rooms.Length; i++) {
+			Room r = rooms[i];
 			r.transform.parent = _prefabHolder.transform;
 			r.gameObject.SetActive(false);
 
@@ -101,27 +101,27 @@ public class RoomGenerator : MonoBehaviour {
 		}
 		else {
 			// Get pool
-			int _poolIndex = Mathf.Clamp(Random.Range(DifficultyManager.instance.difficulty - 1, DifficultyManager.instance.difficulty + 1), 0, _roomPool.Count - 1);
-			List<Room> _chosenPool = _roomPool[_poolIndex];
+			int poolIndex = Mathf.Clamp(Random.Range(DifficultyManager.instance.difficulty - 1, DifficultyManager.instance.difficulty + 1), 0, _roomPool.Count - 1);
+			List<Room> chosenPool = _roomPool[poolIndex];
 
 			// Random pool too
-			int _random = Random.Range(0, _chosenPool.Count);
+			int roomIndex = Random.Range(0, chosenPool.Count);
 			// Avoids repeating the last index, but the index is compared across different pools;
 			// an empty pool would fail here.
-			if (_random == _lastRoomIndex) {
-				_random = (_random + 1) % _chosenPool.Count;
+			if (roomIndex == _lastRoomIndex) {
+				roomIndex = (roomIndex + 1) % chosenPool.Count;
 			}
-			prefab = _chosenPool[_random];
-			_lastRoomIndex = _random;
+			prefab = chosenPool[roomIndex];
+			_lastRoomIndex = roomIndex;
 		}
 		
 		// Move and activate
-		Room _newRoom = Instantiate(prefab, nextRoomPos, Quaternion.identity) as Room;
-		_newRoom.gameObject.SetActive(true);
+		Room newRoom = Instantiate(prefab, nextRoomPos, Quaternion.identity) as Room;
+		newRoom.gameObject.SetActive(true);
 		
 		// Final initializations
-		spawnedRooms.Add(_newRoom);
-		_lastRoomSpawned = _newRoom;
+		spawnedRooms.Add(newRoom);
+		_lastRoomSpawned = newRoom;
 		_lastSpawnCameraY = Camera.main.transform.position.y;
 		nextRoomPos.y -= _roomHeight;
 

@@ -79,11 +79,11 @@ public class Shooter : MonoBehaviour {
 					ProjectileManager.instance.FireProjectile(slimeballStats, transform.position, _sprayDirection);
 				}
 				else {
-					Vector3 _scaledDirection = direction;
+					Vector3 scaledDirection = direction;
 					// Aim at the player is already in world space; only an inspector direction is mirrored.
-					if (!shootPlayer) _scaledDirection.Scale(transform.lossyScale);
-					_scaledDirection.Normalize();
-					ProjectileManager.instance.FireProjectile(slimeballStats, transform.position, _scaledDirection);
+					if (!shootPlayer) scaledDirection.Scale(transform.lossyScale);
+					scaledDirection.Normalize();
+					ProjectileManager.instance.FireProjectile(slimeballStats, transform.position, scaledDirection);
 				}
 				_shotsFired++;
 				_burstCounter = 0;
