@@ -156,10 +156,10 @@ public class DeathManager : MonoBehaviour
 
 		// lowScore 0 means no threshold yet, so any score, even one equal to an existing entry, is
 		// accepted.
-		bool lastScoreTest = (feetTraveled > lowScore || lowScore == 0);
-		newHighScore.SetActive(lastScoreTest);
+		bool isHighScore = (feetTraveled > lowScore || lowScore == 0);
+		newHighScore.SetActive(isHighScore);
 		
-		if(lastScoreTest)
+		if(isHighScore)
 		{
 			scores.Add(feetTraveled);
 			scores.Sort();

@@ -106,7 +106,7 @@ public class Player : MonoBehaviour {
 			
 		#region INPUT
 
-			float straightInput = input.leftStick.hAxis;
+			float hInput = input.leftStick.hAxis;
 			float vInput = input.leftStick.vAxis;
 			Vector3 originalPosition = transform.position;
 
@@ -146,7 +146,7 @@ public class Player : MonoBehaviour {
 		
 
 			// Horizontal movement
-			if (straightInput == 0) {
+			if (hInput == 0) {
 				if (!_groundedStationary) {
 					transform.position += new Vector3(momentum.x * (_lastGrounded ? .7f : .95f), 0, 0);
 				}
@@ -164,17 +164,17 @@ public class Player : MonoBehaviour {
 
 				// A lerp factor of 1 on the ground means instant response; 0.1 in the air eases
 				// toward the target.
-				momentum.x = Mathf.Lerp(momentum.x, speed * straightInput, _lastGrounded ? 1f : .1f);
+				momentum.x = Mathf.Lerp(momentum.x, speed * hInput, _lastGrounded ? 1f : .1f);
 				transform.position += new Vector3(momentum.x, 0, 0);
 				momentum.x = transform.position.x - originalPosition.x;
 			}
 
-			if (straightInput == 0 && _lastHMove != 0) {
-				straightInput = 0;
+			if (hInput == 0 && _lastHMove != 0) {
+				hInput = 0;
 			}
 
-			anim.SetFloat("HMove", straightInput);
-			_lastHMove = straightInput;
+			anim.SetFloat("HMove", hInput);
+			_lastHMove = hInput;
 			#endregion
 
 

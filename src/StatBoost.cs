@@ -25,7 +25,7 @@ public class StatBoost : MonoBehaviour
 
 	public void Setup()
 	{
-		sprites.gameObject.SetActive(true);
+		sprites.SetActive(true);
 		Color c = Constants.GetColorFromStat(statType);
 		// Stat values index the materials array, so its order must match the enum.
 		sprite.material = statMaterials[(int)statType];
