@@ -35,7 +35,6 @@ public class Player : MonoBehaviour {
 	private bool _lastGrounded;
 	private Anchor _anchor;
 	private float _lastHMove;
-	private float _defaultY;
 	private float _climbDownDelay;
 	private Vector3 _lastPos;
 	private bool _groundedStationary;
